@@ -1,0 +1,47 @@
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+namespace Assets
+{
+  [System.Serializable]
+  public class Grinder : MonoBehaviour
+  {
+    public float impactForce;
+
+    public Grinder()
+    {
+      this.impactForce = 30000f;
+    }
+
+    public void Start()
+    {
+    }
+
+    public void onTriggerEnter(Collider col)
+    {
+      MonoBehaviour.print((object) col.gameObject);
+    }
+
+    /// <summary>
+    /// Car is checked first. Car_Enemy.grind runs only when the object has no Car, and other
+    /// objects are ignored.
+    /// </summary>
+    public void OnCollisionEnter(Collision col)
+    {
+      Car component1 = (Car) col.gameObject.GetComponent(typeof (Car));
+      if ((bool) component1)
+        component1.grind(this);
+      else
+      {
+        Car_Enemy component2 = (Car_Enemy) col.gameObject.GetComponent(typeof (Car_Enemy));
+        if (!(bool) component2)
+          return;
+        component2.grind(this);
+      }
+    }
+
+    public void Main()
+    {
+    }
+  }
+}
