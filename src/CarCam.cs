@@ -1,3 +1,4 @@
+using Assets;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

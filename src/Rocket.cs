@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using Assets;
 using UnityEngine;
 
 [Serializable]
@@ -42,6 +43,7 @@ public class Rocket : MonoBehaviour
 	public virtual void fire(Car sourceObj)
 	{
 		this._active = true;
+		this.g = (Game)UnityEngine.Object.FindObjectOfType(typeof(Game));
 		this._smoketrail = (GameObject)UnityEngine.Object.Instantiate(this._smoketrailObj, this.transform.position, Quaternion.identity);
 		this.snd = (AudioSource)this.gameObject.AddComponent(typeof(AudioSource));
 		this.snd.PlayOneShot(this.snd_Launch);

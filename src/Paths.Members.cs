@@ -1,0 +1,7 @@
+using UnityScript.Lang;
+
+public partial class Paths
+{
+	public Array points;
+	public int pFinishLinePathNum;
+}
