@@ -5,16 +5,21 @@ public class MenuTests
 {
     private static string Texture(GameObject button) => button.renderer.material.mainTexture.name;
 
+    private static void HoverAndLeave(GameObject button, string texture)
+    {
+        button.SendMessage("OnMouseEnter");
+        Assert.Equal(texture + "_over", Texture(button));
+        Assert.True(Play.Printed("sound hover"));
+        button.SendMessage("OnMouseExit");
+        Assert.Equal(texture, Texture(button));
+    }
+
     [Fact]
     public void NewGameHoversSavesSlidesOutAndLoadsTrackOne()
     {
         Play.Start(0, unlockLevel: 3);
         var button = Play.Find("NewGame");
-        button.SendMessage("OnMouseEnter");
-        Assert.Equal("btn_NewGame_over", Texture(button));
-        Assert.True(Play.Printed("sound hover"));
-        button.SendMessage("OnMouseExit");
-        Assert.Equal("btn_NewGame", Texture(button));
+        HoverAndLeave(button, "btn_NewGame");
         var menu = Play.Find("Menu");
         var loading = Play.Find("Loading");
         button.SendMessage("OnMouseUp");
@@ -32,11 +37,7 @@ public class MenuTests
     {
         Play.Start(0, unlockLevel: 2, trackNum: 3);
         var button = Play.Find("Continue");
-        button.SendMessage("OnMouseEnter");
-        Assert.Equal("btn_Continue_over", Texture(button));
-        Assert.True(Play.Printed("sound hover"));
-        button.SendMessage("OnMouseExit");
-        Assert.Equal("btn_Continue", Texture(button));
+        HoverAndLeave(button, "btn_Continue");
         button.SendMessage("OnMouseUp");
         Assert.True(Play.Printed("sound beep"));
         Play.Wait(0.3f);
@@ -68,11 +69,7 @@ public class MenuTests
     {
         Play.Start(0);
         var button = Play.Find("FullVersion");
-        button.SendMessage("OnMouseEnter");
-        Assert.Equal("btn_FullVersion_over", Texture(button));
-        Assert.True(Play.Printed("sound hover"));
-        button.SendMessage("OnMouseExit");
-        Assert.Equal("btn_FullVersion", Texture(button));
+        HoverAndLeave(button, "btn_FullVersion");
         button.SendMessage("OnMouseUp");
         Assert.True(Play.Printed("sound beep"));
         Assert.True(Play.Printed("open http://studio-site.example"));
