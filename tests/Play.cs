@@ -58,6 +58,28 @@ public static class Play
         }
     }
 
+    // One frame of a player's steering: UpArrow held, LeftArrow or RightArrow by the side the next
+    // waypoint lies on, and DownArrow instead of UpArrow to slow for a sharp turn.
+    public static void Steer(Car car)
+    {
+        var local = car.transform.InverseTransformPoint(((Point)Assets.Game.paths.points[car.pcPathsMetCurLap]).position);
+        double angle = Math.Atan2(local.x, local.z) * 180 / Math.PI;
+        bool sharp = Math.Abs(angle) > 40 && car.rigidbody.velocity.magnitude > 10;
+        Hold(KeyCode.RightArrow, angle > 5);
+        Hold(KeyCode.LeftArrow, angle < -5);
+        Hold(KeyCode.DownArrow, sharp);
+        Hold(KeyCode.UpArrow, !sharp);
+        Host.Frame();
+    }
+
+    private static void Hold(KeyCode key, bool held)
+    {
+        if (held)
+            Host.Press(key);
+        else
+            Host.Release(key);
+    }
+
     // Puts the player's car one waypoint before the end of the last lap, and crosses the line.
     public static void Finish(Game game)
     {

@@ -171,16 +171,11 @@ public class RaceTests
     public void ArrowsDriveThePlayerAndRivalsLapTheTrack()
     {
         var game = Play.Race(1);
-        var car = game.car.transform;
-        var from = car.position;
-        var heading = car.forward;
-        Host.Press(KeyCode.UpArrow);
-        Host.Press(KeyCode.RightArrow);
-        Play.Wait(1f);
-        Host.Release(KeyCode.RightArrow);
-        Host.Release(KeyCode.UpArrow);
-        Assert.True(Vector3.Distance(from, car.position) > 5);
-        Assert.True(Vector3.Cross(heading, car.forward).y > 0.5f);
+        var car = game.car;
+        // Waypoint 23 lies 8.1 below the start.
+        for (float t = 0; t < 30 && car.pcPathsMetCurLap < 24; t += Time.deltaTime)
+            Play.Steer(car);
+        Assert.True(car.pcPathsMetCurLap >= 24, "met " + car.pcPathsMetCurLap);
         var rival = game.enemies[0];
         for (int seconds = 0; seconds < 120 && rival.pCurLap == 1; seconds++)
         {

@@ -56,6 +56,9 @@ namespace Assets
           this.g.setLap(this.pCurLap);
       }
       Point point = (Point) Game.paths.points[this.pcPathsMetCurLap];
+      // The engine has no ground, so the height is left out and every car keeps the start's height.
+      Vector3 offset = point.position - this.transform.position;
+      offset.y = (float) 0;
       if (isPlayer)
       {
         this.rigidbody.AddForce(this.transform.forward * (Input.GetAxis("Vertical") * this.enginePower));
@@ -63,10 +66,10 @@ namespace Assets
       }
       else
       {
-        this.rigidbody.AddForce((point.position - this.transform.position).normalized * this.enginePower);
+        this.rigidbody.AddForce(offset.normalized * this.enginePower);
         this.transform.rotation = Quaternion.Slerp(this.transform.rotation, point.rotation, Time.deltaTime * (float) 4);
       }
-      if ((double) Vector3.Distance(this.transform.position, point.position) >= (double) this.pathMeetDist)
+      if ((double) offset.magnitude >= (double) this.pathMeetDist)
         return;
       ++this.pcPathsMetCurLap;
       if (this.pcPathsMetCurLap < Game.paths.pFinishLinePathNum)
