@@ -17,7 +17,7 @@ namespace Assets
     {
     }
 
-    public void onTriggerEnter(Collider col)
+    public void OnTriggerEnter(Collider col)
     {
       MonoBehaviour.print((object) col.gameObject);
     }
