@@ -53,7 +53,7 @@ namespace Assets
       // GetInt returns 0 when the key was never saved, so on a first run unlockLevel starts at 0.
       this.unlockLevel = PlayerPrefs.GetInt("unlockLevel");
       Game.paths = new Paths(this.trackNum);
-      MonoBehaviour.print((object) RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Game.Start trackNum=", (object) this.trackNum), " unlockLevel="), (object) this.unlockLevel));
+      MonoBehaviour.print(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Game.Start trackNum=", this.trackNum), " unlockLevel="), this.unlockLevel));
       this.setVisible(this.screen_finish, false);
       this.setVisible(this.screen_title.gameObject, true);
       this.setVisible(this.screen_PressAnyKey, true);
@@ -78,24 +78,23 @@ namespace Assets
       {
         // Clock as mm:ss:hh. For 75.437 s elapsed: hundredths floor(7543.7) % 100 = 43, minutes
         // floor(75 / 60) = 1, seconds 75 % 60 = 15, giving "01:15:43".
-        float num1 = Time.time - this.startTime;
-        float num2 = Mathf.Floor(num1 * 100f) % 100f;
-        float time = Mathf.Floor(num1);
-        float num4 = time / 60f;
-        time %= 60f;
-        string str1 = Mathf.FloorToInt(num4).ToString();
-        string str2 = Mathf.FloorToInt(time).ToString();
-        string str3 = Mathf.FloorToInt(num2).ToString();
+        float elapsed = Time.time - this.startTime;
+        float hundredths = Mathf.Floor(elapsed * 100f) % 100f;
+        float seconds = Mathf.Floor(elapsed);
+        float minutes = seconds / 60f;
+        seconds %= 60f;
+        string minutesTxt = Mathf.FloorToInt(minutes).ToString();
+        string secondsTxt = Mathf.FloorToInt(seconds).ToString();
+        string hundredthsTxt = Mathf.FloorToInt(hundredths).ToString();
         // Each part is padded to two digits only. From 100 minutes on, the minutes show three
         // digits.
-        if (str1.Length < 2)
-          str1 = RuntimeServices.op_Addition("0", str1);
-        if (str2.Length < 2)
-          str2 = RuntimeServices.op_Addition("0", str2);
-        if (str3.Length < 2)
-          str3 = RuntimeServices.op_Addition("0", str3);
-        string str4 = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(str1, ":"), str2), ":"), str3);
-        this.clockTxt.text = str4;
+        if (minutesTxt.Length < 2)
+          minutesTxt = RuntimeServices.op_Addition("0", minutesTxt);
+        if (secondsTxt.Length < 2)
+          secondsTxt = RuntimeServices.op_Addition("0", secondsTxt);
+        if (hundredthsTxt.Length < 2)
+          hundredthsTxt = RuntimeServices.op_Addition("0", hundredthsTxt);
+        this.clockTxt.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(minutesTxt, ":"), secondsTxt), ":"), hundredthsTxt);
         this.updateRankTxt();
         yield return new WaitForSeconds(0.05f);
       }
@@ -103,40 +102,39 @@ namespace Assets
 
     public virtual void updateRankTxt()
     {
-      int num = 1;
+      int rank = 1;
       // Place is 1 plus every enemy ahead. An enemy counts as ahead with a higher lap, or the same
       // lap and more paths met, or both tied and a positive local z from the player's car. Null
       // enemies are logged and not counted.
-      foreach (Car car in this.enemies)
+      foreach (Car enemy in this.enemies)
       {
-        if ((Object) car == (Object) null)
-          MonoBehaviour.print((object) "WARNING!!:  enemy is NULL!");
+        if (enemy == null)
+          MonoBehaviour.print("WARNING!!:  enemy is NULL!");
         else
         {
-          if (car.pCurLap > this.car.pCurLap)
-            ++num;
-          else if (car.pCurLap == this.car.pCurLap)
+          if (enemy.pCurLap > this.car.pCurLap)
+            ++rank;
+          else if (enemy.pCurLap == this.car.pCurLap)
           {
-            if (car.pcPathsMetCurLap > this.car.pcPathsMetCurLap)
-              ++num;
-            else if (car.pcPathsMetCurLap == this.car.pcPathsMetCurLap)
+            if (enemy.pcPathsMetCurLap > this.car.pcPathsMetCurLap)
+              ++rank;
+            else if (enemy.pcPathsMetCurLap == this.car.pcPathsMetCurLap)
             {
-              Vector3 vector3 = this.car.transform.InverseTransformPoint(car.transform.position);
-              if (!((double) vector3.z <= 0.0))
-                ++num;
+              Vector3 enemyPos = this.car.transform.InverseTransformPoint(enemy.transform.position);
+              if (!(enemyPos.z <= 0f))
+                ++rank;
             }
           }
         }
       }
-      int num1 = num;
-      if (num1 == 1)
+      if (rank == 1)
         this.txt_rank.text = "1st";
-      else if (num1 == 2)
+      else if (rank == 2)
         this.txt_rank.text = "2nd";
-      else if (num1 == 3)
+      else if (rank == 3)
         this.txt_rank.text = "3rd";
       else
-        this.txt_rank.text = RuntimeServices.op_Addition((object) num, "th");
+        this.txt_rank.text = RuntimeServices.op_Addition(rank, "th");
     }
 
     /// <summary>
@@ -153,8 +151,7 @@ namespace Assets
     public virtual void setMode(string newMode)
     {
       this.mode = newMode;
-      string mode = this.mode;
-      if (mode == "pan")
+      if (newMode == "pan")
       {
         this.src_ambient = (AudioSource) this.gameObject.AddComponent(typeof (AudioSource));
         this.src_ambient.audio.clip = this.snd_ambient;
@@ -163,29 +160,26 @@ namespace Assets
         this.setVisible(this.speedometer, false);
         this.setVisible(this.screen_PressAnyKey, true);
       }
-      else if (mode == "countdown")
+      else if (newMode == "countdown")
       {
-        CarCam objectOfType = (CarCam) FindObjectOfType(typeof (CarCam));
+        CarCam carCam = (CarCam) FindObjectOfType(typeof (CarCam));
         // A scene object named "CamPan" plus totalPans must exist, or Find returns null here.
-        objectOfType.transform.position = GameObject.Find(RuntimeServices.op_Addition("CamPan", (object) objectOfType.totalPans)).transform.position;
+        carCam.transform.position = GameObject.Find(RuntimeServices.op_Addition("CamPan", carCam.totalPans)).transform.position;
       }
-      else if (mode == "race")
+      else if (newMode == "race")
       {
         this.StartCoroutine_Auto(this.StartRace());
         this.setVisible(this.speedometer, true);
       }
-      else if (mode == "finish")
+      else if (newMode == "finish")
       {
         this.setVisible(this.speedometer, false);
         this.setVisible(this.screen_finish, true);
         // The finish screen starts at local y -6. Update and FixedUpdate each raise it by 0.02
         // until it reaches 0.26.
-        int num1 = -6;
         Vector3 localPosition = this.screen_finish.transform.localPosition;
-        float num2 = (float) num1;
-        localPosition.y = num2;
-        Vector3 vector3 = localPosition;
-        this.screen_finish.transform.localPosition = vector3;
+        localPosition.y = -6f;
+        this.screen_finish.transform.localPosition = localPosition;
         this.txt_staticInfo.gameObject.active = true;
         // Qualifying is decided by the rank text. It is read after mode became "finish", so
         // StartRace no longer changes it.
@@ -200,9 +194,9 @@ namespace Assets
           PlayerPrefs.SetInt("unlockLevel", this.unlockLevel);
           PlayerPrefs.SetInt("trackNum", this.trackNum);
           this.txt_staticInfo.text = "You Qualified for the next Race!\n-Press SPACE To Continue-";
-          MonoBehaviour.print((object) "---FINISHED---");
-          MonoBehaviour.print((object) RuntimeServices.op_Addition("unlockLevel=", (object) this.unlockLevel));
-          MonoBehaviour.print((object) RuntimeServices.op_Addition("trackNum=", (object) this.trackNum));
+          MonoBehaviour.print("---FINISHED---");
+          MonoBehaviour.print(RuntimeServices.op_Addition("unlockLevel=", this.unlockLevel));
+          MonoBehaviour.print(RuntimeServices.op_Addition("trackNum=", this.trackNum));
         }
         else
         {
@@ -222,7 +216,7 @@ namespace Assets
         this.txt_finish_time.text = this.clockTxt.text;
         this.clockTxt.gameObject.active = false;
         this.txt_finish_topSpeed.gameObject.active = true;
-        this.txt_finish_topSpeed.text = RuntimeServices.op_Addition((object) this.car.topMph, " Mph");
+        this.txt_finish_topSpeed.text = RuntimeServices.op_Addition(this.car.topMph, " Mph");
       }
     }
 
@@ -235,14 +229,11 @@ namespace Assets
         return;
       // Runs in both Update and FixedUpdate, so the slide speed depends on frame rate plus the
       // physics step.
-      if ((double) this.screen_finish.transform.localPosition.y < 0.260000002384186)
+      if (this.screen_finish.transform.localPosition.y < 0.260000002384186)
       {
-        float num = this.screen_finish.transform.localPosition.y + 0.02f;
         Vector3 localPosition = this.screen_finish.transform.localPosition;
-        float num1 = num;
-        localPosition.y = num1;
-        Vector3 vector3 = localPosition;
-        this.screen_finish.transform.localPosition = vector3;
+        localPosition.y += 0.02f;
+        this.screen_finish.transform.localPosition = localPosition;
       }
       if (!Input.GetKeyUp("space"))
         return;
@@ -255,14 +246,11 @@ namespace Assets
       ++this.cframe;
       if (!(this.mode == "finish"))
         return;
-      if ((double) this.screen_finish.transform.localPosition.y < 0.260000002384186)
+      if (this.screen_finish.transform.localPosition.y < 0.260000002384186)
       {
-        float num = this.screen_finish.transform.localPosition.y + 0.02f;
         Vector3 localPosition = this.screen_finish.transform.localPosition;
-        float num1 = num;
-        localPosition.y = num1;
-        Vector3 vector3 = localPosition;
-        this.screen_finish.transform.localPosition = vector3;
+        localPosition.y += 0.02f;
+        this.screen_finish.transform.localPosition = localPosition;
       }
     }
 
@@ -277,7 +265,7 @@ namespace Assets
       if (num == this.totalLaps)
         this.inform("Final Lap!");
       else
-        this.inform(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Lap ", (object) num), " of "), (object) this.totalLaps));
+        this.inform(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Lap ", num), " of "), this.totalLaps));
     }
 
     /// <summary>
@@ -288,26 +276,23 @@ namespace Assets
     public virtual IEnumerator inform(string txt, float dur, Color clr)
     {
       this.infoTxt.gameObject.active = true;
-      int num1 = 100;
-      Color color1 = this.infoTxt.renderer.material.color;
-      float num3 = (float) num1;
-      color1.a = num3;
-      Color color2 = color1;
-      this.infoTxt.renderer.material.color = color2;
-      this.infoTxt.transform.localScale = new Vector3((float) 1, (float) 1, (float) 1);
+      Color color = this.infoTxt.renderer.material.color;
+      color.a = 100f;
+      this.infoTxt.renderer.material.color = color;
+      this.infoTxt.transform.localScale = Vector3.one;
       this.infoTxt.text = txt;
       this.infoTxt.renderer.material.color = clr;
       yield return new WaitForSeconds(dur);
       while (true)
       {
-        if ((double) this.infoTxt.renderer.material.color.a > 0.0)
+        if (this.infoTxt.renderer.material.color.a > 0f)
         {
           float alpha = this.infoTxt.renderer.material.color.a * 0.9f;
           Color fadeColor = this.infoTxt.renderer.material.color;
           fadeColor.a = alpha;
           this.infoTxt.renderer.material.color = fadeColor;
         }
-        if ((double) this.infoTxt.transform.localScale.magnitude > 0.100000001490116)
+        if (this.infoTxt.transform.localScale.magnitude > 0.100000001490116)
           this.infoTxt.transform.localScale = this.infoTxt.transform.localScale * 0.9f;
         else
         {
@@ -323,12 +308,12 @@ namespace Assets
     /// </summary>
     public virtual void inform(string txt, int dur)
     {
-      this.StartCoroutine_Auto(this.inform(txt, (float) dur, Color.white));
+      this.StartCoroutine_Auto(this.inform(txt, dur, Color.white));
     }
 
     public virtual void inform(string txt)
     {
-      this.StartCoroutine_Auto(this.inform(txt, (float) 1, Color.white));
+      this.StartCoroutine_Auto(this.inform(txt, 1f, Color.white));
     }
 
     public void Main()
