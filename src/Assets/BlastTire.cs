@@ -9,7 +9,7 @@ namespace Assets
     public void Start()
     {
       // The tire removes itself 6 seconds after it spawns.
-      Object.Destroy(this.gameObject, (float) 6);
+      Object.Destroy(this.gameObject, 6f);
     }
 
     public void Main()

@@ -39,7 +39,7 @@ namespace Assets
     {
       if (!(this.g.mode == "race") || this != this.g.car || !Input.GetKeyDown(KeyCode.LeftControl))
         return;
-      Rocket rocket = (Rocket) Object.Instantiate(this.rocket, this.transform.position + this.transform.forward * (float) 3, this.transform.rotation);
+      Rocket rocket = (Rocket) Object.Instantiate(this.rocket, this.transform.position + this.transform.forward * 3f, this.transform.rotation);
       rocket.rigidbody.velocity = this.rigidbody.velocity + this.transform.forward * this.rocketSpeed;
       rocket.fire(this);
     }
@@ -58,18 +58,18 @@ namespace Assets
       Point point = (Point) Game.paths.points[this.pcPathsMetCurLap];
       // The engine has no ground, so the height is left out and every car keeps the start's height.
       Vector3 offset = point.position - this.transform.position;
-      offset.y = (float) 0;
+      offset.y = 0f;
       if (isPlayer)
       {
         this.rigidbody.AddForce(this.transform.forward * (Input.GetAxis("Vertical") * this.enginePower));
-        this.transform.Rotate((float) 0, Input.GetAxis("Horizontal") * this.turnSpeed * Time.deltaTime, (float) 0);
+        this.transform.Rotate(0f, Input.GetAxis("Horizontal") * this.turnSpeed * Time.deltaTime, 0f);
       }
       else
       {
         this.rigidbody.AddForce(offset.normalized * this.enginePower);
-        this.transform.rotation = Quaternion.Slerp(this.transform.rotation, point.rotation, Time.deltaTime * (float) 4);
+        this.transform.rotation = Quaternion.Slerp(this.transform.rotation, point.rotation, Time.deltaTime * 4f);
       }
-      if ((double) offset.magnitude >= (double) this.pathMeetDist)
+      if (offset.magnitude >= this.pathMeetDist)
         return;
       ++this.pcPathsMetCurLap;
       if (this.pcPathsMetCurLap < Game.paths.pFinishLinePathNum)

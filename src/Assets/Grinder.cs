@@ -19,7 +19,7 @@ namespace Assets
 
     public void OnTriggerEnter(Collider col)
     {
-      MonoBehaviour.print((object) col.gameObject);
+      MonoBehaviour.print(col.gameObject);
     }
 
     /// <summary>
@@ -28,15 +28,15 @@ namespace Assets
     /// </summary>
     public void OnCollisionEnter(Collision col)
     {
-      Car component1 = (Car) col.gameObject.GetComponent(typeof (Car));
-      if ((bool) component1)
-        component1.grind(this);
+      Car car = (Car) col.gameObject.GetComponent(typeof (Car));
+      if (car)
+        car.grind(this);
       else
       {
-        Car_Enemy component2 = (Car_Enemy) col.gameObject.GetComponent(typeof (Car_Enemy));
-        if (!(bool) component2)
+        Car_Enemy enemy = (Car_Enemy) col.gameObject.GetComponent(typeof (Car_Enemy));
+        if (!enemy)
           return;
-        component2.grind(this);
+        enemy.grind(this);
       }
     }
 

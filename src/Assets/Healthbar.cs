@@ -15,7 +15,7 @@ namespace Assets
     {
       this.transform.LookAt(this.cam.position);
       // LookAt resets the rotation each frame, so this -90 degree yaw never builds up.
-      this.transform.Rotate(new Vector3((float) 0, (float) -90, (float) 0));
+      this.transform.Rotate(new Vector3(0f, -90f, 0f));
     }
 
     public void Main()

@@ -30,7 +30,7 @@ namespace Assets
     public virtual void Awake()
     {
       // When FlagGirlBody is set, FlagStick must be set too.
-      if (!(bool) this.FlagGirlBody)
+      if (!this.FlagGirlBody)
         return;
       this.FlagGirlBody.active = false;
       this.FlagStick.active = false;
@@ -68,7 +68,7 @@ namespace Assets
       GameObject car = GameObject.Find("Car");
       // Puts the camera 3 units behind the object named "Car" and 4 units above it. That object
       // must exist.
-      cam.transform.position = car.transform.position - car.transform.forward * (float) 3;
+      cam.transform.position = car.transform.position - car.transform.forward * 3f;
       float posY = car.transform.position.y + 4;
       Vector3 camPosition = cam.transform.position;
       camPosition.y = posY;
@@ -79,7 +79,7 @@ namespace Assets
         this.FlagStick.active = true;
         this.FlagGirl.animation.Play();
         if (!Game.inAuthoring)
-          yield return new WaitForSeconds((float) 3);
+          yield return new WaitForSeconds(3f);
       }
       this.isActive = true;
       // cCount is incremented in the condition, so the body sees 1 to 4. Step 1 plays ignition and
@@ -107,8 +107,8 @@ namespace Assets
         }
         yield return new WaitForSeconds(this.countTime);
       }
-      if ((bool) this.FlagGirl)
-        Object.Destroy(this.FlagGirl.gameObject, (float) 1);
+      if (this.FlagGirl)
+        Object.Destroy(this.FlagGirl.gameObject, 1f);
       // Destroys the stoplight after the final wait, and the flag object one second later.
       Object.Destroy(this.gameObject);
     }
@@ -121,23 +121,17 @@ namespace Assets
       // step 3 it moves -0.1 in z per step with no limit until it is destroyed.
       if (this.cCount >= 3)
       {
-        float num = this.transform.localPosition.z - 0.1f;
         Vector3 localPosition = this.transform.localPosition;
-        float num1 = num;
-        localPosition.z = num1;
-        Vector3 vector3 = localPosition;
-        this.transform.localPosition = vector3;
+        localPosition.z -= 0.1f;
+        this.transform.localPosition = localPosition;
       }
       else
       {
-        if ((double) this.transform.localPosition.y <= -0.800000011920929)
+        if (this.transform.localPosition.y <= -0.8f)
           return;
-        float num = this.transform.localPosition.y - 0.1f;
         Vector3 localPosition = this.transform.localPosition;
-        float num1 = num;
-        localPosition.y = num1;
-        Vector3 vector3 = localPosition;
-        this.transform.localPosition = vector3;
+        localPosition.y -= 0.1f;
+        this.transform.localPosition = localPosition;
       }
     }
 

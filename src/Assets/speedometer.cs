@@ -35,18 +35,18 @@ namespace Assets
       this.transform.localRotation = Quaternion.identity;
       this.mph = Mathf.Floor(this.car.rigidbody.velocity.magnitude * this.sensitivity);
       // Needle angle is -180 + mph * needleSensitivity. At 50 mph with 1.2 it is -120 degrees.
-      this.transform.Rotate((float) 0, -180f + this.mph * this.needleSensitivity, (float) 0);
-      string str = RuntimeServices.op_Addition(string.Empty, (object) this.mph);
+      this.transform.Rotate(0f, -180f + this.mph * this.needleSensitivity, 0f);
+      string str = RuntimeServices.op_Addition(string.Empty, this.mph);
       // Pads to three digits: 7 gives "007" and 42 gives "042".
-      if ((double) this.mph < 10.0)
-        str = RuntimeServices.op_Addition("00", (object) this.mph);
-      else if ((double) this.mph < 100.0)
-        str = RuntimeServices.op_Addition("0", (object) this.mph);
+      if (this.mph < 10f)
+        str = RuntimeServices.op_Addition("00", this.mph);
+      else if (this.mph < 100f)
+        str = RuntimeServices.op_Addition("0", this.mph);
       this.speedTxt.text = str;
-      if ((double) this.topMph < (double) this.mph)
+      if (this.topMph < this.mph)
       {
         this.topMph = this.mph;
-        this.topSpeedTxt.text = RuntimeServices.op_Addition(string.Empty, (object) this.topMph);
+        this.topSpeedTxt.text = RuntimeServices.op_Addition(string.Empty, this.topMph);
       }
       // Game reads car.topMph for the finish screen. It is only updated while mode is "race".
       this.car.topMph = this.topMph;
