@@ -48,30 +48,26 @@ public class MouseLook : MonoBehaviour
 
 	public virtual void Update()
 	{
-		Quaternion quaternion;
-		quaternion = default(Quaternion);
-		Quaternion quaternion2;
-		quaternion2 = default(Quaternion);
-		float num = Input.GetAxis("Mouse X");
-		float num2 = Input.GetAxis("Mouse Y");
+		float mouseX = Input.GetAxis("Mouse X");
+		float mouseY = Input.GetAxis("Mouse Y");
 		// Only the change in the axis since the last frame is added. The decay by resetCoef turns
 		// it into momentum that fades out: with 0.9, a burst drops to about 35% after 10 frames.
-		this.xMove += num - this.prevMouseX;
-		this.yMove += num2 - this.prevMouseY;
+		this.xMove += mouseX - this.prevMouseX;
+		this.yMove += mouseY - this.prevMouseY;
 		this.xMove *= this.resetCoef;
 		this.yMove *= this.resetCoef;
-		this.prevMouseX = num;
-		this.prevMouseY = num2;
+		this.prevMouseX = mouseX;
+		this.prevMouseY = mouseY;
 		this.rotationX += xMove;
 		this.rotationY += yMove;
 		// One turn is wrapped away before clamping. With the defaults, pitch stays within ±60
 		// degrees.
 		this.rotationX = ClampAngle(this.rotationX, this.minimumX, this.maximumX);
 		this.rotationY = ClampAngle(this.rotationY, this.minimumY, this.maximumY);
-		quaternion2 = Quaternion.AngleAxis(rotationX, Vector3.up);
-		quaternion = Quaternion.AngleAxis(rotationY, Vector3.left);
+		Quaternion yaw = Quaternion.AngleAxis(rotationX, Vector3.up);
+		Quaternion pitch = Quaternion.AngleAxis(rotationY, Vector3.left);
 		// Yaw is applied before pitch, and both are relative to the rotation captured in Start.
-		this.transform.localRotation = this.originalRotation * quaternion2 * quaternion;
+		this.transform.localRotation = this.originalRotation * yaw * pitch;
 	}
 
 	public virtual void Start()

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using Assets;
 using UnityEngine;
 
@@ -70,26 +69,23 @@ public class Rocket : MonoBehaviour
 	public virtual void explode()
 	{
 		UnityEngine.Object.Instantiate(this._detonatorObj, this.transform.position, Quaternion.identity);
-		int num = 0;
-		Car[] array = this.g.enemies;
-		for (int length = array.Length; num < length; num += 1)
+		foreach (Car car in this.g.enemies)
 		{
-			Car car = array[num];
-			float num2 = Vector3.Distance(this.rigidbody.position, car.rigidbody.position);
+			float distance = Vector3.Distance(this.rigidbody.position, car.rigidbody.position);
 			// Only cars closer than dmgDistThresh are pushed.
-			if (num2 < this.dmgDistThresh)
+			if (distance < this.dmgDistThresh)
 			{
 				// Closer distances are raised to explodeDistThresh, which caps the push. A car at
 				// 2 units is pushed as if it were at 5.
-				if (num2 < this.explodeDistThresh)
+				if (distance < this.explodeDistThresh)
 				{
-					num2 = this.explodeDistThresh;
+					distance = this.explodeDistThresh;
 				}
 				// The push direction is the offset to the car, plus velocity and lift terms that
 				// shrink with distance.
-				Vector3 right = -this.rigidbody.position + car.rigidbody.position + this._rb.velocity / num2 + new Vector3(0f, this.forceMagUp / num2, 0f);
+				Vector3 push = -this.rigidbody.position + car.rigidbody.position + this._rb.velocity / distance + new Vector3(0f, this.forceMagUp / distance, 0f);
 				// Dividing by distance again makes the force fall off with range.
-				car.rigidbody.AddForce(right / num2 * this.forceMag);
+				car.rigidbody.AddForce(push / distance * this.forceMag);
 			}
 		}
 		UnityEngine.Object.Destroy(this.gameObject);
