@@ -10,10 +10,6 @@ public class ShowOnlyOneWaterObject : MonoBehaviour
 
 	public bool near;
 
-	public ShowOnlyOneWaterObject()
-	{
-	}
-
 	public virtual void Awake()
 	{
 		// Called in Awake so the starting value of near is shown from the first frame.

@@ -46,9 +46,9 @@ public class splash_btn_Continue : MonoBehaviour
         {
             this._trackNum = PlayerPrefs.GetInt("trackNum");
         }
-        catch (Exception error1)
+        catch (Exception error)
         {
-            print(error1.ToString());
+            print(error.ToString());
         }
         // A stored 0 or a missing key falls back to track 1. That value is written back, so the
         // key exists afterward.
